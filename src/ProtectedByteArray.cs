@@ -122,7 +122,8 @@ namespace ProtectedVariables
         /// </summary>
         public override int GetHashCode()
         {
-            return Value.GetHashCode();
+            // Hashes the contents, as Equals compares them: an array hashes by reference.
+            return Value.Aggregate(17, (hash, element) => hash * 31 + element);
         }
         
         /// <summary>

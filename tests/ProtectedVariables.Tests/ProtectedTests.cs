@@ -96,6 +96,13 @@ namespace ProtectedVariables.Tests
         }
 
         [Fact]
+        public void HashSetFindsAnEqualByteArray()
+        {
+            var saves = new HashSet<ProtectedByteArray> { new byte[] { 4, 5 } };
+            Assert.True(saves.Contains(new byte[] { 4, 5 }));
+        }
+
+        [Fact]
         public void FloatAndDecimalSpecialValuesComeBackExactly()
         {
             foreach (var value in new[] { float.NaN, -0f, float.PositiveInfinity, float.NegativeInfinity, float.Epsilon })
