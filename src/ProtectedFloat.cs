@@ -115,8 +115,8 @@ namespace ProtectedVariables
         /// </summary>
         public bool Equals(ProtectedFloat other)
         {
-            // Uses float ==, so a NaN never equals anything, itself included, while 0f equals -0f.
-            return Value == other.Value;
+            // Uses float.Equals, so a NaN equals itself, as a hash key must, and 0f equals -0f.
+            return Value.Equals(other.Value);
         }
 
         /// <summary>
