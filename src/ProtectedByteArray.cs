@@ -114,7 +114,7 @@ namespace ProtectedVariables
         public override bool Equals(object obj)
         {
             // A boxed plain byte[] never matches, even with identical contents.
-            return obj != null && (obj is ProtectedByteArray byteObj && Equals(byteObj));
+            return obj != null && (obj is ProtectedByteArray byteArrayObj && Equals(byteArrayObj));
         }
 
         /// <summary>

@@ -126,7 +126,7 @@ namespace ProtectedVariables
         public override bool Equals(object obj)
         {
             // A boxed plain char never matches, only a boxed ProtectedChar.
-            return obj != null && (obj is ProtectedChar byteObj && Equals(byteObj));
+            return obj != null && (obj is ProtectedChar charObj && Equals(charObj));
         }
 
         /// <summary>

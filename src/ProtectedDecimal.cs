@@ -131,7 +131,7 @@ namespace ProtectedVariables
         public override bool Equals(object obj)
         {
             // A boxed plain decimal returns false even when the values match.
-            return obj != null && (obj is ProtectedDecimal byteObj && Equals(byteObj));
+            return obj != null && (obj is ProtectedDecimal decimalObj && Equals(decimalObj));
         }
 
         /// <summary>

@@ -125,7 +125,7 @@ namespace ProtectedVariables
         public override bool Equals(object obj)
         {
             // A boxed plain float never matches, only a boxed ProtectedFloat.
-            return obj != null && (obj is ProtectedFloat byteObj && Equals(byteObj));
+            return obj != null && (obj is ProtectedFloat floatObj && Equals(floatObj));
         }
 
         /// <summary>

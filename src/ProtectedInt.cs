@@ -129,7 +129,7 @@ namespace ProtectedVariables
         public override bool Equals(object obj)
         {
             // A boxed plain int of the same value returns false.
-            return obj != null && (obj is ProtectedInt byteObj && Equals(byteObj));
+            return obj != null && (obj is ProtectedInt intObj && Equals(intObj));
         }
 
         /// <summary>

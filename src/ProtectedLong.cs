@@ -128,7 +128,7 @@ namespace ProtectedVariables
         public override bool Equals(object obj)
         {
             // A boxed plain long never matches, only a boxed ProtectedLong.
-            return obj != null && (obj is ProtectedLong byteObj && Equals(byteObj));
+            return obj != null && (obj is ProtectedLong longObj && Equals(longObj));
         }
 
         /// <summary>
