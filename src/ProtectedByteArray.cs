@@ -74,12 +74,12 @@ namespace ProtectedVariables
         }
 
         // byte[][index]
-        public byte this[int key]
+        public byte this[int index]
         {
             get
             {
                 // Reading one element decrypts the whole array.
-                return this.Value[key];
+                return this.Value[index];
             }
             set
             {
@@ -87,7 +87,7 @@ namespace ProtectedVariables
                 // from the new contents. Each write costs a full decrypt and encrypt. Used on a
                 // copy of the struct, only the copy's keys change.
                 var array = this.Value;
-                array[key] = value;
+                array[index] = value;
                 this.Value = array;
             }
         }
